@@ -1,0 +1,39 @@
+using System;
+
+namespace Polynomial
+{
+    public static class PolynomialGenerator
+    {
+        /// <summary>
+        /// Slučajni polinom s koeficijentima 0..5, pa su ostaci mod 2 i mod 3 jednako vjerojatni
+        /// </summary>
+        public static TruncatedPolynomial GenerateRandomPolynomial(int N)
+        {
+            TruncatedPolynomial polynomial = new TruncatedPolynomial(N);
+            for (int i = 0; i < N; i++)
+            {
+                polynomial.SetValue(Random.Shared.Next(6), i);
+            }
+            return polynomial;
+        }
+
+        /// <summary>
+        /// Slučajni polinom iz skupa L(numOnes, numNoOnes): točno numOnes jedinica i numNoOnes minus jedinica
+        /// </summary>
+        public static TruncatedPolynomial GenerateSmallPolynomial(int numOnes, int numNoOnes, int N)
+        {
+            TruncatedPolynomial polynomial = new TruncatedPolynomial(N);
+            int[] indices = new int[N];
+            for (int i = 0; i < N; i++)
+            {
+                indices[i] = i;
+            }
+            Random.Shared.Shuffle(indices);
+            for (int i = 0; i < numOnes + numNoOnes; i++)
+            {
+                polynomial.SetValue(i < numOnes ? 1 : -1, indices[i]);
+            }
+            return polynomial;
+        }
+    }
+}
