@@ -13,6 +13,24 @@ namespace Polynomial
         }
 
         /// <summary>
+        /// Inverz mod q = 2^k: inverz mod 2 podignut do q koracima b = b * (2 - a * b) mod q
+        /// </summary>
+        public static bool InvModPowerOf2(TruncatedPolynomial a, int q, out TruncatedPolynomial inverse)
+        {
+            if (!InvMod2(a, out inverse))
+            {
+                return false;
+            }
+            for (int precision = 2; precision < q; precision *= precision)
+            {
+                TruncatedPolynomial correction = (-1 * (a * inverse)) % q;
+                correction.SetValue(correction[0] + 2, 0);
+                inverse = inverse * correction % q;
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Inverz u (Z/p)[X]/(X^N - 1) za prosti p, proširenim Euklidovim algoritmom s X^N - 1
         /// </summary>
         private static bool InvModPrime(TruncatedPolynomial a, int p, out TruncatedPolynomial inverse)

@@ -51,6 +51,26 @@ namespace Polynomial
             return c;
         }
 
+        public static TruncatedPolynomial operator *(int k, TruncatedPolynomial a)
+        {
+            TruncatedPolynomial c = new TruncatedPolynomial(a.N);
+            for (int i = 0; i < a.N; i++)
+            {
+                c.coefficients[i] = k * a.coefficients[i];
+            }
+            return c;
+        }
+
+        public static TruncatedPolynomial operator +(TruncatedPolynomial a, TruncatedPolynomial b)
+        {
+            TruncatedPolynomial c = new TruncatedPolynomial(a.N);
+            for (int i = 0; i < a.N; i++)
+            {
+                c.coefficients[i] = a.coefficients[i] + b.coefficients[i];
+            }
+            return c;
+        }
+
         /// <summary>
         /// Svodi koeficijente u raspon 0..p-1
         /// </summary>
