@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.IO;
 using Polynomial;
+using Org.BouncyCastle.Math;
 
 namespace Test
 {
@@ -145,7 +146,7 @@ namespace Test
             long brojUspjesnih = 0;
             NTRU.NTRUEncrypt.ClassicNtru ntru = new NTRU.NTRUEncrypt.ClassicNtru();
             ntru.ImportParameters(param);
-            string log = System.Environment.CurrentDirectory + "\\log.txt";
+            string log = Path.Combine(System.Environment.CurrentDirectory, "log.txt");
             FileStream fs = new FileStream(log, FileMode.Append, FileAccess.Write, FileShare.Write);
             fs.Close();
             string unos = "";

@@ -11,7 +11,7 @@ namespace Test
         static void Main(string[] args)
         {
             NTRU.Parameters.NtruParameters param  = NTRU.Parameters.ParameterGenerator.GetStandardParameters(0);
-            ParalelniTest.TestClassicNtru(10, 10, param);
+            System.Console.WriteLine(ParalelniTest.TestClassicNtru(10, 10, param));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Org.BouncyCastle.Math;
 
 namespace Test
 {
@@ -34,13 +35,13 @@ namespace Test
             q = new BigInteger(_q, 16);
             n = p.Multiply(q);
             fi = (p.Subtract(BigInteger.One)).Multiply(q.Subtract(BigInteger.One));
-            keyLength = n.BitCount;
+            keyLength = n.BitLength;
             GenBlockLength();
 
             e = new BigInteger(keyLength / 2, new Random());
             while (true)
             {
-                if (e.Gcd(fi) == BigInteger.One)
+                if (e.Gcd(fi).Equals(BigInteger.One))
                 {
                     break;
                 }
@@ -55,7 +56,7 @@ namespace Test
             n = new BigInteger(_n, 16);
             e = new BigInteger(_e, 16);
             d = new BigInteger(_d, 16);
-            keyLength = n.BitCount;
+            keyLength = n.BitLength;
             GenBlockLength();
         }
 
@@ -64,7 +65,7 @@ namespace Test
             n = new BigInteger(_n);
             e = new BigInteger(_e);
             d = new BigInteger(_d);
-            keyLength = n.BitCount;
+            keyLength = n.BitLength;
             GenBlockLength();
         }
 
@@ -74,7 +75,7 @@ namespace Test
             q = new BigInteger(keyLength / 2, confidence, new Random());
             n = p.Multiply(q);
             fi = (p.Subtract(BigInteger.One)).Multiply(q.Subtract(BigInteger.One));
-            keyLength = n.BitCount;
+            keyLength = n.BitLength;
             GenBlockLength();
 
             e = new BigInteger("65537", 10);
