@@ -50,9 +50,8 @@ namespace Polynomial
             }
             t1[0] = 1;
 
-            while (Degree(r1) >= 0)
+            for (int d1 = Degree(r1); d1 >= 0; d1 = Degree(r1))
             {
-                int d1 = Degree(r1);
                 int leadInverse = InverseModP(r1[d1], p);
                 for (int d0 = Degree(r0); d0 >= d1; d0 = Degree(r0))
                 {
