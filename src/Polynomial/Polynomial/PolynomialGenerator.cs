@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 
 namespace Polynomial
 {
@@ -28,7 +29,7 @@ namespace Polynomial
             {
                 indices[i] = i;
             }
-            Random.Shared.Shuffle(indices);
+            RandomNumberGenerator.Shuffle(indices.AsSpan());
             for (int i = 0; i < numOnes + numNoOnes; i++)
             {
                 polynomial.SetValue(i < numOnes ? 1 : -1, indices[i]);

@@ -1,5 +1,6 @@
 using System;
 using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Security;
 
 namespace Test
 {
@@ -71,8 +72,8 @@ namespace Test
 
         private void KeyGeneration(int confidence)
         {
-            p = new BigInteger(keyLength / 2, confidence, new Random());
-            q = new BigInteger(keyLength / 2, confidence, new Random());
+            p = new BigInteger(keyLength / 2, confidence, new SecureRandom());
+            q = new BigInteger(keyLength / 2, confidence, new SecureRandom());
             n = p.Multiply(q);
             fi = (p.Subtract(BigInteger.One)).Multiply(q.Subtract(BigInteger.One));
             keyLength = n.BitLength;
