@@ -19,9 +19,9 @@ namespace Polynomial
         }
 
         /// <summary>
-        /// Slučajni polinom iz skupa L(numOnes, numNoOnes): točno numOnes jedinica i numNoOnes minus jedinica
+        /// Slučajni polinom iz skupa L(numOnes, numNegOnes): točno numOnes jedinica i numNegOnes minus jedinica
         /// </summary>
-        public static TruncatedPolynomial GenerateSmallPolynomial(int numOnes, int numNoOnes, int N)
+        public static TruncatedPolynomial GenerateSmallPolynomial(int numOnes, int numNegOnes, int N)
         {
             TruncatedPolynomial polynomial = new TruncatedPolynomial(N);
             int[] indices = new int[N];
@@ -30,7 +30,7 @@ namespace Polynomial
                 indices[i] = i;
             }
             RandomNumberGenerator.Shuffle(indices.AsSpan());
-            for (int i = 0; i < numOnes + numNoOnes; i++)
+            for (int i = 0; i < numOnes + numNegOnes; i++)
             {
                 polynomial.SetValue(i < numOnes ? 1 : -1, indices[i]);
             }

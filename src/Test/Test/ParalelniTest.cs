@@ -242,7 +242,7 @@ namespace Test
 
         }
 
-        public static void TestInvMod2Trinary(int duljinaPolinoma, int numOnes, int numNoOnes, int brojIteracija,
+        public static void TestInvMod2Trinary(int duljinaPolinoma, int numOnes, int numNegOnes, int brojIteracija,
             out double imaInverza, out double tocnostInverza)
         {
 
@@ -253,7 +253,7 @@ namespace Test
 
             Parallel.For(0, brojIteracija, i =>
             {
-                TruncatedPolynomial test = PolynomialGenerator.GenerateSmallPolynomial(numOnes, numNoOnes, duljinaPolinoma);
+                TruncatedPolynomial test = PolynomialGenerator.GenerateSmallPolynomial(numOnes, numNegOnes, duljinaPolinoma);
                 TruncatedPolynomial inv;
                 if (PolynomialOperator.InvMod2(test % 2, out inv))
                 {
@@ -298,7 +298,7 @@ namespace Test
 
         }
 
-        public static void TestInvMod3Trinary(int duljinaPolinoma, int numOnes, int numNoOnes, int brojIteracija,
+        public static void TestInvMod3Trinary(int duljinaPolinoma, int numOnes, int numNegOnes, int brojIteracija,
             out double imaInverza, out double tocnostInverza)
         {
 
@@ -309,7 +309,7 @@ namespace Test
 
             Parallel.For(0, brojIteracija, i =>
             {
-                TruncatedPolynomial test = PolynomialGenerator.GenerateSmallPolynomial(numOnes, numNoOnes, duljinaPolinoma);
+                TruncatedPolynomial test = PolynomialGenerator.GenerateSmallPolynomial(numOnes, numNegOnes, duljinaPolinoma);
                 TruncatedPolynomial inv;
                 if (PolynomialOperator.InvMod3(test, out inv))
                 {
