@@ -132,7 +132,7 @@ namespace Test
                     Interlocked.Add(ref brojUspjesnih, brojUspjesniTrenutni);
                 });
 
-            return brojUspjesnih / ((double)brojKljuceva * (double)brojTestovaKljuca);
+            return brojUspjesnih / ((double)brojKljuceva * brojTestovaKljuca);
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace Test
                         }
 
                     }
-                    double uspješnostIteracije = (double)brojUspjesniTrenutni / (double)brojTestovaKljuca;
+                    double uspješnostIteracije = (double)brojUspjesniTrenutni / brojTestovaKljuca;
                     Interlocked.Add(ref brojUspjesnih, brojUspjesniTrenutni);
                     Console.WriteLine("Uspješnost iteracije {0} = {1}", i.ToString(), uspješnostIteracije.ToString());
                     lock (retci)
@@ -192,7 +192,7 @@ namespace Test
                     }
                 });
 
-            double uspješnostKriptosustava = brojUspjesnih / ((double)brojKljuceva * (double)brojTestovaKljuca);
+            double uspješnostKriptosustava = brojUspjesnih / ((double)brojKljuceva * brojTestovaKljuca);
             Console.WriteLine("Uspješnost kriptosustava = {0}",uspješnostKriptosustava);
             for (int i = 0; i < retci.Count; i++)
             {
@@ -237,8 +237,8 @@ namespace Test
                     }
                 });
 
-            imaInverza = (double)brojUspjesnih / (double)brojIteracija;
-            tocnostInverza = (double)brojTocnih / (double)brojUspjesnih;
+            imaInverza = (double)brojUspjesnih / brojIteracija;
+            tocnostInverza = (double)brojTocnih / brojUspjesnih;
 
         }
 
@@ -265,8 +265,8 @@ namespace Test
                 }
             });
 
-            imaInverza = (double)brojUspjesnih / (double)brojIteracija;
-            tocnostInverza = (double)brojTocnih / (double)brojUspjesnih;
+            imaInverza = (double)brojUspjesnih / brojIteracija;
+            tocnostInverza = (double)brojTocnih / brojUspjesnih;
 
         }
 
@@ -293,8 +293,8 @@ namespace Test
                 }
             });
 
-            imaInverza = (double)brojUspjesnih / (double)brojIteracija;
-            tocnostInverza = (double)brojTocnih / (double)brojUspjesnih;
+            imaInverza = (double)brojUspjesnih / brojIteracija;
+            tocnostInverza = (double)brojTocnih / brojUspjesnih;
 
         }
 
@@ -321,8 +321,8 @@ namespace Test
                 }
             });
 
-            imaInverza = (double)brojUspjesnih / (double)brojIteracija;
-            tocnostInverza = (double)brojTocnih / (double)brojUspjesnih;
+            imaInverza = (double)brojUspjesnih / brojIteracija;
+            tocnostInverza = (double)brojTocnih / brojUspjesnih;
 
         }
         #endregion
