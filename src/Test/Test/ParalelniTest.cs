@@ -220,7 +220,6 @@ namespace Test
             int brojTocnih = 0;
             int brojUspjesnih = 0;
             TruncatedPolynomial jedan = new TruncatedPolynomial(duljinaPolinoma);
-            var rng = System.Security.Cryptography.RandomNumberGenerator.Create();
             jedan.SetValue(1, 0);
 
             Parallel.For(0, brojIteracija, i =>
